@@ -49,6 +49,7 @@ namespace Thumbico
             {
                 NativeMethods.SIZE size = new NativeMethods.SIZE { cx = width, cy = height };
                 factory.GetImage(size, flags, out hbitmap);
+                Marshal.ReleaseComObject(factory);
             }
 
             return hbitmap;
@@ -72,6 +73,7 @@ namespace Thumbico
             Graphics g = Graphics.FromImage(copyBmp);
             g.DrawImage(sharedBmp, 0, 0);
             g.Dispose();
+            sharedBmp.Dispose();
 
             // Release the native resource
             NativeMethods.DeleteObject(nativeHBitmap);
