@@ -5,7 +5,7 @@ namespace Thumbico
 {
     internal static class NativeMethods
     {
-        public static readonly Guid IShellItemImageFactoryGuid = new Guid("bcc18b79-ba16-442f-80c4-8a59c30c463b");
+        public static readonly Guid IShellItemImageFactoryGuid = typeof(IShellItemImageFactory).GUID;
 
         [ComImport, Guid("bcc18b79-ba16-442f-80c4-8a59c30c463b"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         public interface IShellItemImageFactory
